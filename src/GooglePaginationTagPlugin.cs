@@ -40,13 +40,13 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag
         {
             // The only widget zone claimed has the same name as the view component, so the
             // component renders wherever that zone is invoked.
-            return new List<string> { GooglePaginationTagDefault.ViewComponentName };
+            return new List<string> { GooglePaginationTagDefaults.ViewComponentName };
         }
 
         public void GetPublicViewComponent(string widgetZone, out string viewComponentName)
         {
             // Every zone maps to the same view component; the zone name is ignored.
-            viewComponentName = GooglePaginationTagDefault.ViewComponentName;
+            viewComponentName = GooglePaginationTagDefaults.ViewComponentName;
         }
 
         public override void Install()
@@ -70,7 +70,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag
             widgetSettings.ActiveWidgetSystemNames.Add(this.PluginDescriptor.SystemName);
             settingService.SaveSetting(widgetSettings);
 
-            new InstallLocaleResources(GooglePaginationTagDefault.ResourcesPath, false).Install();
+            new InstallLocaleResources(GooglePaginationTagDefaults.ResourcesPath, false).Install();
 
             // Runs last so the base install is only marked once the settings, widget entry and
             // texts are in place.
@@ -93,7 +93,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag
             settingService.DeleteSetting<GooglePaginationTagSettings>();
 
             //locales
-            new InstallLocaleResources(GooglePaginationTagDefault.ResourcesPath, false).UnInstall("Admin.MelveVo.Plugin.Misc.GooglePaginationTag");
+            new InstallLocaleResources(GooglePaginationTagDefaults.ResourcesPath, false).UnInstall("Admin.MelveVo.Plugin.Misc.GooglePaginationTag");
 
             base.Uninstall();
         }

@@ -1,7 +1,5 @@
 using Microsoft.AspNetCore.Http;
 using Nop.Services.Events;
-using Nop.Services.Plugins;
-using Nop.Services.Tasks;
 using Nop.Web.Framework.Events;
 using Nop.Web.Framework.Mvc.Models;
 using Nop.Web.Framework.UI.Paging;
@@ -33,22 +31,22 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag
                 return;
 
             if (model is CategoryModel category)
-                _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = category.PagingFilteringContext;
+                _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = category.PagingFilteringContext;
 
             if (model is ManufacturerModel manufacturer)
-                _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = manufacturer.PagingFilteringContext;
+                _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = manufacturer.PagingFilteringContext;
 
             if (model is VendorModel vendor)
-                _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = vendor.PagingFilteringContext;
+                _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = vendor.PagingFilteringContext;
 
             if (model is SearchModel search)
-                _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = search.PagingFilteringContext;
+                _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = search.PagingFilteringContext;
 
             if (model is BlogPostListModel blog)
-                _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = blog.PagingFilteringContext;
+                _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = blog.PagingFilteringContext;
 
             if (model is NewsItemListModel news)
-                _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = news.PagingFilteringContext;
+                _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = news.PagingFilteringContext;
 
             // This model is matched by type name and read through reflection rather than by a
             // typed check.
@@ -61,7 +59,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag
                     var pagingFilteringContext = (IPageableModel)model.GetType().GetProperty("PagingFilteringContext").GetValue(model, null);
 
                     if (!(pagingFilteringContext is null))
-                        _httpContextAccessor.HttpContext.Items["PagingFilteringContext"] = pagingFilteringContext;
+                        _httpContextAccessor.HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel] = pagingFilteringContext;
                 }
                 catch { }
             }

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ViewComponents;
 using Nop.Core;
-using Nop.Core.Domain.Common;
 using Nop.Core.Domain.Localization;
 using Nop.Web.Framework.Components;
 using Nop.Web.Framework.UI.Paging;
@@ -28,6 +27,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Components
         {
             _pluginSettings = pluginSettings;
             _isDebugEnabled = _pluginSettings.showDebugInfo;
+            _zendatraLogger = new ZENDATRALogger(_isDebugEnabled);
 
         }
 
@@ -43,7 +43,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Components
         private string GetHtmlTag(GoogleTagPager pagination,string urlType)
         {
            // The format takes the rel value first and the pager URL for that same value second.
-           return string.Format(PluginDefaults.GooglePaginationTagSettings.DefaultRelHMTLTagFormater, urlType,
+           return string.Format(GooglePaginationTagDefaults.DefaultRelHMTLTagFormater, urlType,
                 pagination.CreateUrl(urlType));
         }
 
@@ -63,9 +63,9 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Components
 
             // The paged model is read from the request items under the plugin key. When the key is
             // absent the value stays null and the page gets no tags.
-            if (HttpContext.Items.ContainsKey(PluginDefaults.GooglePaginationTagSettings.ItemsKeyPagableModel))
+            if (HttpContext.Items.ContainsKey(GooglePaginationTagDefaults.HttpContextModel))
             {
-                pagableModel = HttpContext.Items[PluginDefaults.GooglePaginationTagSettings.ItemsKeyPagableModel];
+                pagableModel = HttpContext.Items[GooglePaginationTagDefaults.HttpContextModel];
 
             }
 
@@ -83,7 +83,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Components
             }
 
             var pagination = new GoogleTagPager((IPageableModel) pagableModel, ViewContext,
-                "GoogleTagPagination.PreviousPageLinkIsTitle");
+                "pagenumber");
 
             var htmlRel = new StringBuilder();
             // The leading newline puts the first tag on its own line after whatever the zone has
@@ -94,11 +94,11 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Components
             // in that order.
             if (pagination.HasPreviousPage)
             {
-                htmlRel.AppendLine(GetHtmlTag(pagination, PluginDefaults.GooglePaginationTagSettings.MetaTagPrev));
+                htmlRel.AppendLine(GetHtmlTag(pagination, GooglePaginationTagDefaults.MetaTagPrev));
             }
             if (pagination.HasNextPage)
             {
-                htmlRel.AppendLine(GetHtmlTag(pagination, PluginDefaults.GooglePaginationTagSettings.MetaTagNext));
+                htmlRel.AppendLine(GetHtmlTag(pagination, GooglePaginationTagDefaults.MetaTagNext));
             }
 
             // Only now is the case with no neighbours caught. The builder already holds just the

@@ -1,5 +1,4 @@
 using Nop.Core;
-using Nop.Services.Logging;
 using System;
 using System.IO;
 
