@@ -20,22 +20,22 @@ public class StorefrontController : Controller
     private const string WidgetZone = "GooglePaginationTag";
 
     [HttpGet("category/{id}")]
-    public IActionResult Category(int id) => List(new CategoryModel { PagingFilteringContext = Page() });
+    public IActionResult Category() => List(new CategoryModel { PagingFilteringContext = Page() });
 
     [HttpGet("manufacturer/{id}")]
-    public IActionResult Manufacturer(int id) => List(new ManufacturerModel { PagingFilteringContext = Page() });
+    public IActionResult Manufacturer() => List(new ManufacturerModel { PagingFilteringContext = Page() });
 
     [HttpGet("vendor/{id}")]
-    public IActionResult Vendor(int id) => List(new VendorModel { PagingFilteringContext = Page() });
+    public IActionResult Vendor() => List(new VendorModel { PagingFilteringContext = Page() });
 
     [HttpGet("search")]
-    public IActionResult Search(string q) => List(new SearchModel { PagingFilteringContext = Page() });
+    public IActionResult Search() => List(new SearchModel { PagingFilteringContext = Page() });
 
     [HttpGet("blog")]
     public IActionResult Blog() => List(new BlogPostListModel { PagingFilteringContext = Page() });
 
     [HttpGet("blog/tag/{tag}")]
-    public IActionResult BlogByTag(string tag) => List(new BlogPostTagModel { PagingFilteringContext = Page() });
+    public IActionResult BlogByTag() => List(new BlogPostTagModel { PagingFilteringContext = Page() });
 
     [HttpGet("news")]
     public IActionResult News() => List(new NewsItemListModel { PagingFilteringContext = Page() });
