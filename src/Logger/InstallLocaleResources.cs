@@ -87,7 +87,6 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Logger {
 		/// LanguageService</exception>
 		private void ImportLanguageFile(bool overwriteExisting = true) {
 			ILanguageService languageService = EngineContext.Current.Resolve<ILanguageService>();
-			var languageRepository = EngineContext.Current.Resolve<Nop.Core.Data.IRepository<Language>>();
 			var localizationService = EngineContext.Current.Resolve<ILocalizationService>();
 			if(localizationService == null) {
 				throw new ArgumentNullException("localizationService");

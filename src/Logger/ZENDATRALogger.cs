@@ -21,7 +21,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Logger
 			{
 				LogFile = "ZENDATRA";
 			}
-			LogFilePath = (string)(CommonHelper.MapPath("~/App_Data/" + LogFile + ".log"));
+			LogFilePath = CommonHelper.MapPath("~/App_Data/" + LogFile + ".log");
 		}
 
 		/// <summary>
