@@ -21,7 +21,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag
         /// <summary>
         /// Link tag written into the page head: {0} is the rel value, {1} the page URL
         /// </summary>
-        public const string DefaultRelHMTLTagFormater = "<link rel=\"{0}\" href=\"{1}\" />";
+        public const string DefaultRelHtmlTagFormat = "<link rel=\"{0}\" href=\"{1}\" />";
 
         /// <summary>
         /// Rel value of the link to the previous page

@@ -43,7 +43,7 @@ namespace MelveVo.Plugin.Misc.GooglePaginationTag.Components
         private string GetHtmlTag(GoogleTagPager pagination,string urlType)
         {
            // The format takes the rel value first and the pager URL for that same value second.
-           return string.Format(GooglePaginationTagDefaults.DefaultRelHMTLTagFormater, urlType,
+           return string.Format(GooglePaginationTagDefaults.DefaultRelHtmlTagFormat, urlType,
                 pagination.CreateUrl(urlType));
         }
 
